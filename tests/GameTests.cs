@@ -111,17 +111,19 @@ public class GameTests {
 	public void VoiceClipNeverRepeatsTwiceInARow () {
 		Host.Start (1);
 		TalkTo (Scenes.tim);
-		Choose ("Who do you owe?");
-		Choose ("Who are you?");
 		List<AudioClip> played = new List<AudioClip> ();
-		for (int i = 0; i < 40; i++) {
-			int typed = Scenes.convo.replyText.text.Length;
-			Host.Run ("wait 0.05");
-			if (Scenes.convo.replyText.text.Length != typed) {
-				played.Add (Scenes.convo.voiceBox.clip);
+		foreach (string question in new [] { "Who are you?", "Who do you owe?", "Who are you?" }) {
+			Choose (question);
+			played.Add (Scenes.convo.voiceBox.clip);
+			for (int i = 0; i < 60; i++) {
+				string typed = Scenes.convo.replyText.text;
+				Host.Run ("wait 0.05");
+				if (Scenes.convo.replyText.text != typed) {
+					played.Add (Scenes.convo.voiceBox.clip);
+				}
 			}
 		}
-		Assert.True (played.Count > 5);
+		Assert.Equal (25, played.Count);
 		Assert.All (played.Skip (1).Zip (played), pair => Assert.NotSame (pair.First, pair.Second));
 	}
 
