@@ -67,8 +67,10 @@ namespace UnityEngine {
 		public void SetActive (bool value) {
 			bool enabling = value && !activeSelf;
 			activeSelf = value;
-			foreach (Component c in components.Where (c => enabling && c.woken).ToList ()) {
-				c.Send ("OnEnable");
+			if (enabling) {
+				foreach (Component c in components.Where (c => c.woken).ToList ()) {
+					c.Send ("OnEnable");
+				}
 			}
 		}
 	}

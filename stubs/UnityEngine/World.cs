@@ -113,9 +113,9 @@ namespace UnityEngine {
 		public static bool Raycast (Ray ray, out RaycastHit hit, int layerMask) {
 			hit = new RaycastHit ();
 			foreach (Collider c in Collider.Active ().Where (c => (layerMask & (1 << c.gameObject.layer)) != 0)) {
-				Vector3 d = ray.origin - c.Middle;
-				float enter = Math.Max (c.Middle.z - c.size.z / 2, ray.origin.z);
-				if (Math.Abs (d.x) * 2 > c.size.x || Math.Abs (d.y) * 2 > c.size.y || enter > c.Middle.z + c.size.z / 2) {
+				Vector3 middle = c.Middle, d = ray.origin - middle;
+				float enter = Math.Max (middle.z - c.size.z / 2, ray.origin.z);
+				if (Math.Abs (d.x) * 2 > c.size.x || Math.Abs (d.y) * 2 > c.size.y || enter > middle.z + c.size.z / 2) {
 					continue;
 				}
 				if (hit.collider == null || enter < hit.point.z) {
