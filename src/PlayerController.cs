@@ -93,7 +93,7 @@ public class PlayerController : MonoBehaviour {
 			if (canClick) {
 				Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 				RaycastHit hit;
-				Physics.Raycast (ray, out hit, lMask);
+				Physics.Raycast (ray, out hit, float.PositiveInfinity, lMask);
 
 				print (hit.collider);
 				// Cleared before each click so walking to open ground never starts an old

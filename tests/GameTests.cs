@@ -44,6 +44,9 @@ public class GameTests {
 	[Fact]
 	public void ClickOnGroundWalksAtConstantSpeedAndAClickOnNothingDoesNot () {
 		Host.Start (1);
+		Host.Run ("click 0.3 0");
+		Host.Run ("wait 0.5");
+		Assert.Equal (0f, PlayerX);
 		Host.Run ("click 5 -2");
 		Assert.Equal (-1f, Scenes.player.transform.localScale.x);
 		Assert.True (Scenes.player.myAnim.bools ["Walking"]);

@@ -110,12 +110,13 @@ namespace UnityEngine {
 	}
 
 	public static class Physics {
-		public static bool Raycast (Ray ray, out RaycastHit hit, int layerMask) {
+		// Without a mask, every layer but Ignore Raycast (2) is hit.
+		public static bool Raycast (Ray ray, out RaycastHit hit, float maxDistance, int layerMask = ~(1 << 2)) {
 			hit = new RaycastHit ();
 			foreach (Collider c in Collider.Active ().Where (c => (layerMask & (1 << c.gameObject.layer)) != 0)) {
 				Vector3 middle = c.Middle, d = ray.origin - middle;
 				float enter = Math.Max (middle.z - c.size.z / 2, ray.origin.z);
-				if (Math.Abs (d.x) * 2 > c.size.x || Math.Abs (d.y) * 2 > c.size.y || enter > middle.z + c.size.z / 2) {
+				if (Math.Abs (d.x) * 2 > c.size.x || Math.Abs (d.y) * 2 > c.size.y || enter > middle.z + c.size.z / 2 || enter - ray.origin.z > maxDistance) {
 					continue;
 				}
 				if (hit.collider == null || enter < hit.point.z) {
