@@ -154,13 +154,13 @@ public class ConversationController : MonoBehaviour {
 				textLetterUpTo = 0;
 
 
-				// Picks a clip other than the last one; from 2 clips at index 1, it steps to 2
+				// Picks a clip other than the last one (a lone clip plays again); from 2 clips at index 1, it steps to 2
 				// then back to 0.
 				int clipPlay = UnityEngine.Random.Range (0, currentNPC.voices.Length);
 				if (clipPlay == lastClip) {
 					clipPlay++;
 					if (clipPlay >= currentNPC.voices.Length) {
-						clipPlay -= 2;
+						clipPlay = Math.Max (0, clipPlay - 2);
 
 					}
 				}
@@ -179,7 +179,7 @@ public class ConversationController : MonoBehaviour {
 				if (clipPlay == lastClip) {
 					clipPlay++;
 					if (clipPlay >= currentNPC.voices.Length) {
-						clipPlay -= 2;
+						clipPlay = Math.Max (0, clipPlay - 2);
 
 					}
 				}

@@ -128,6 +128,10 @@ public class GameTests {
 		}
 		Assert.Equal (25, played.Count);
 		Assert.All (played.Skip (1).Zip (played), pair => Assert.NotSame (pair.First, pair.Second));
+		Scenes.tim.voices = new [] { played [0] };
+		Choose ("Who do you owe?");
+		Host.Run ("wait 3");
+		Assert.Equal ("Kenny. I crashed his helicopter.", Scenes.convo.replyText.text);
 	}
 
 	[Fact]
