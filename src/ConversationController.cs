@@ -154,8 +154,8 @@ public class ConversationController : MonoBehaviour {
 				textLetterUpTo = 0;
 
 
-				// Picks a clip other than the last one (a lone clip plays again); from 2 clips at index 1, it steps to 2
-				// then back to 0.
+				// Picks a clip other than the last one (a lone clip plays again); from 2 clips at
+				// index 1, it steps to 2 then back to 0.
 				int clipPlay = UnityEngine.Random.Range (0, currentNPC.voices.Length);
 				if (clipPlay == lastClip) {
 					clipPlay++;
