@@ -22,7 +22,7 @@ public class MusicController : MonoBehaviour {
 	/// <summary>
 	/// Every track change uses the same fade length, transitionSpeed seconds.
 	/// </summary>
-	public void ChangeTrack(AudioMixerSnapshot trackName){
-		trackName.TransitionTo (transitionSpeed);	
+	public void ChangeTrack(AudioMixerSnapshot snapshot){
+		snapshot.TransitionTo (transitionSpeed);	
 	}
 }
