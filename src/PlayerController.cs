@@ -66,18 +66,18 @@ public class PlayerController : MonoBehaviour {
 		}
 	}
 
-	public void GoTo(Vector3 v3){
+	public void GoTo(Vector3 destination){
 		if (!canClick) {
 			return;
 		}
 		// Sprite faces left at scale 1 and is mirrored to -1 when walking right.
-		if (v3.x < transform.position.x) {
+		if (destination.x < transform.position.x) {
 			transform.localScale = new Vector3 (1f, 1f, 1f);
 		} else {
 			transform.localScale = new Vector3 (-1f, 1f, 1f);
 		}
 		startPoint = transform.position;
-		walkTarget = new Vector3 (v3.x, startPoint.y, startPoint.z);
+		walkTarget = new Vector3 (destination.x, startPoint.y, startPoint.z);
 		walkClock = 0;
 		walking = true;
 		myAnim.SetBool ("Walking", true);
